@@ -1,4 +1,5 @@
 public enum SizedStates {
+    NORMAL,
     FADING,
     STILL,
     DEAD

@@ -161,7 +161,7 @@ public class Sized : MonoBehaviour
         {
             DangerStates target = coll.gameObject.GetComponent<Sized>().dangerState;
 
-            if (target == DangerStates.EAT)
+            if (target == DangerStates.FOOD)
             {
                 Sized eatable = coll.gameObject.GetComponent<Sized>();
                 if (eatable != null)
