@@ -66,9 +66,9 @@ public class MainMenuController : MonoBehaviour {
 
 		for (int i = 0; i < levelButtons.Length; i++) {
 			scores [i].text = "" + staticObject.progress.highScore [i];
-			// Level i is unlocked when unlockedLevels is at least i + 1, e.g. unlockedLevels 2
-			// unlocks Tutorial and Level 1.
-			levelButtons [i].color = Bool2Color (staticObject.progress.unlockedLevels >= i + 1);
+			// Level i is unlocked when unlockedLevels is at least i, e.g. unlockedLevels 1 unlocks
+			// Tutorial and Level 1.
+			levelButtons [i].color = Bool2Color (staticObject.progress.unlockedLevels >= i);
 		}
 	}
 
@@ -146,7 +146,7 @@ public class MainMenuController : MonoBehaviour {
 	public void SelectLevel (int i) {
 		PlaySound ();
 		// Locked levels only play the click and do not load.
-		if (staticObject.progress.unlockedLevels >= i + 1) {
+		if (staticObject.progress.unlockedLevels >= i) {
 			SceneManager.LoadScene (levels [i]);
 		}
 		

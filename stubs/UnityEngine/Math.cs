@@ -116,6 +116,8 @@ namespace UnityEngine
         public Vector3 max => center + extents;
 
         // In the plane; touching edges do not overlap.
+        public override string ToString() => $"(min {min}, max {max})";
+
         internal bool Overlaps(Bounds o) => min.x < o.max.x && o.min.x < max.x && min.y < o.max.y && o.min.y < max.y;
     }
 
@@ -124,6 +126,8 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+
+        public override string ToString() => value.ToString();
     }
 
     public static class Mathf
