@@ -89,7 +89,7 @@ public class AI : MonoBehaviour {
 			} else {
 
 				//prüfung ob bewegungsrichtung wechseln
-				if (travelTimeLeft == 0) {
+				if (travelTimeLeft <= 0) {
 					Vector2 coord = Pathfinder2D.Instance.TileFromPosition(transform.position);
 					int px = (int)coord.x;
 					int py = (int)coord.y;
@@ -145,11 +145,11 @@ public class AI : MonoBehaviour {
 
 		if (state == State.FLEE) {
 			//Wenn kein Spieler, oder er zu weit weg ist, => roam
-			if (player == null || (travelTimeLeft == 0 && player != null && ((Vector2)(transform.position - player.position)).sqrMagnitude >= playerDistFleeSquared)) {
+			if (player == null || (travelTimeLeft <= 0 && player != null && ((Vector2)(transform.position - player.position)).sqrMagnitude >= playerDistFleeSquared)) {
 				state = State.ROAM;
 			} else {
 				//Fliehen vor dem Spieler
-	            if (travelTimeLeft == 0)
+	            if (travelTimeLeft <= 0)
 	            {
 	                directionMoving = ((Vector2)(transform.position - player.position)).normalized;
 	                travelTimeLeft = UnityEngine.Random.Range(15,25);

@@ -89,7 +89,7 @@ public class EnemyAIVariant : MonoBehaviour {
 			} else {
 				
 				//prüfung ob bewegungsrichtung wechseln
-				if (travelTimeLeft == 0) {
+				if (travelTimeLeft <= 0) {
 					Vector2 coord = Pathfinder2D.Instance.TileFromPosition(transform.position);
 					int px = (int)coord.x;
 					int py = (int)coord.y;
@@ -141,7 +141,7 @@ public class EnemyAIVariant : MonoBehaviour {
 			
 		if (state == State.FLEE) {
 			//Wenn kein Spieler, oder er zu weit weg ist, => roam
-			if (player == null || (travelTimeLeft == 0 && player != null && ((Vector2)(transform.position - player.position)).sqrMagnitude >= playerDistFleeSquared)) {
+			if (player == null || (travelTimeLeft <= 0 && player != null && ((Vector2)(transform.position - player.position)).sqrMagnitude >= playerDistFleeSquared)) {
 				state = State.ROAM;
 			} else {
 				//Bewegung auf den Spieler zu
