@@ -54,10 +54,10 @@ namespace UnityEngine
             copy.transform.angle = original.transform.angle;
             foreach (Component c in original.components.Where(c => !(c is Transform)))
             {
-                Component field = (Component)c.MemberwiseClone();
-                field.gameObject = copy;
-                field.awoken = field.started = false;
-                copy.components.Add(field);
+                Component copied = (Component)c.MemberwiseClone();
+                copied.gameObject = copy;
+                copied.awoken = copied.started = false;
+                copy.components.Add(copied);
             }
             foreach (Transform child in original.transform.children)
                 Copy(child.gameObject, copy.transform);
