@@ -47,14 +47,12 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public float fraction, distance;
-        public Vector2 point;
+        public float fraction;
     }
 
     public static class Physics2D
@@ -102,8 +100,8 @@ namespace UnityEngine
                     }
                     else
                     {
-                        Engine.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                        Engine.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                        Engine.Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                        Engine.Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                     }
                 }
             touching = now;
@@ -123,7 +121,7 @@ namespace UnityEngine
                 if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref near, ref far) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref near, ref far) || near >= best)
                     continue;
                 best = near;
-                hit = new RaycastHit2D { collider = c, fraction = near / distance, distance = near, point = origin + d * near };
+                hit = new RaycastHit2D { collider = c, fraction = near / distance };
             }
             return hit;
         }
