@@ -192,9 +192,6 @@ public class AI : MonoBehaviour {
 	}
     private bool IsWalkable(Node[,] map, int x, int y, Direction next)
     {
-        if(!Pathfinder2D.Instance.ValidMapPosition(x, y)) {
-            return false;
-        }
         switch(next)
         {
             case Direction.UP:
@@ -210,6 +207,9 @@ public class AI : MonoBehaviour {
                 x++;
                 break;
 
+        }
+        if(!Pathfinder2D.Instance.ValidMapPosition(x, y)) {
+            return false;
         }
         return map[x, y].walkable;
     }

@@ -186,9 +186,6 @@ public class EnemyAIVariant : MonoBehaviour {
 
 	private bool IsWalkable(Node[,] map, int x, int y, Direction next)
 	{
-		if(!Pathfinder2D.Instance.ValidMapPosition(x, y)) {
-			return false;
-		}
 		switch(next)
 		{
 		case Direction.UP:
@@ -204,6 +201,9 @@ public class EnemyAIVariant : MonoBehaviour {
 			x++;
 			break;
 			
+		}
+		if(!Pathfinder2D.Instance.ValidMapPosition(x, y)) {
+			return false;
 		}
 		return map[x, y].walkable;
 	}

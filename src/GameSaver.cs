@@ -109,11 +109,11 @@ public class StaticGameObject : MonoBehaviour {
     }
 
     /// <summary>
-    /// This returns the total only once the last level has been recorded, that is when level equals
-    /// the level count, and 0 before that.
+    /// This returns the total only once the last level has been recorded, that is when level is
+    /// the last level's index, and 0 before that.
     /// </summary>
     public float GetScore () {
-        if(progress.level == numOfLevels) {
+        if(progress.level == numOfLevels - 1) {
             return progress.score;
         }
         return 0;

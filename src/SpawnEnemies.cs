@@ -80,7 +80,7 @@ public class SpawnEnemies : MonoBehaviour
 			position = GenerateSpawnPosition ();		
 		} while (tries < 15 && !validSpawningPosition (position));
 		// When the tries run out the spawn is skipped and retried in 3 frames.
-		if (tries < 14) {
+		if (validSpawningPosition (position)) {
 			SpawnEnemy (900, position);	
 		} else {
 			toNextSpawn = 3;

@@ -31,6 +31,26 @@ public class LevelTests
         Assert.True(enemy.transform.position.y < 2.9f);
     }
 
+    // In the map's corner tile some of the headings tried lead off the map.
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void AnEnemyOnTheMapsCornerTileStillPicksAHeading(int kind) {
+        Session.Start("Tutorial");
+        SpawnEnemies spawner = Session.Get<SpawnEnemies>("Game");
+        spawner.enemy = new[] { spawner.enemy[kind] };
+        GameObject enemy = spawner.SpawnEnemy(900, new Vector3(0, 6, 0));
+        System.Func<int> left = () => enemy.GetComponent<AI>()?.travelTimeLeft ?? enemy.GetComponent<EnemyAIVariant>().travelTimeLeft;
+
+        Session.Run(1);
+        enemy.transform.position = new Vector3(-20.5f, -12.5f, 0);
+        for (int i = 0; i < 3; i++) {
+            Assert.True(Session.RunUntil(() => left() <= 0, 40));
+            Session.Run(1);
+            Assert.True(left() > 0);
+        }
+    }
+
     [Fact]
     public void TheBossPatrolsFollowsAVisiblePlayerAndGoesBackWhenItLosesSight() {
         Session.Start("Tutorial");
