@@ -64,7 +64,8 @@ namespace UnityEngine
 
         private static bool Static(Collider2D c) => !c.isTrigger && c.attachedRigidbody == null;
 
-        // Moves each body; a move into a solid collider with no body that it did not touch before is undone. Then new overlaps get their messages.
+        // Moves each body; a move into a solid collider with no body is undone, and so is one nearer the centre of such a collider that it
+        // already touched (after it grew). Then new overlaps get their messages.
         internal static void Step()
         {
             float dt = Time.deltaTime;
@@ -77,7 +78,9 @@ namespace UnityEngine
                 Vector3 from = body.transform.position;
                 HashSet<Collider2D> before = colliders.Where(s => Static(s) && own.Any(c => c.bounds.Overlaps(s.bounds))).ToHashSet();
                 body.transform.position = from + (Vector3)(body.velocity * dt);
-                if (colliders.Any(s => Static(s) && !before.Contains(s) && own.Any(c => c.bounds.Overlaps(s.bounds))))
+                Vector3 to = body.transform.position;
+                if (colliders.Any(s => Static(s) && own.Any(c => c.bounds.Overlaps(s.bounds))
+                    && (!before.Contains(s) || (s.bounds.center - to).sqrMagnitude < (s.bounds.center - from).sqrMagnitude)))
                 {
                     body.transform.position = from;
                     body.velocity = Vector2.zero;
