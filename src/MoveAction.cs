@@ -27,9 +27,9 @@ public class MoveAction : IAction
 		// Moves toward the current target each frame; when closer than one step it snaps exactly
 		// onto it.
 		if (obj.position != (targetFur ? maxDistance : minDistance)) {
-            Vector2 playerSize =  obj.GetComponent<SpriteRenderer>().bounds.size;
-            Vector2 oldMax     =  (Vector2)obj.transform.position + playerSize;
-            Vector2 oldMin     =  (Vector2)obj.transform.position - playerSize;
+            Vector2 spriteSize =  obj.GetComponent<SpriteRenderer>().bounds.size;
+            Vector2 oldMax     =  (Vector2)obj.transform.position + spriteSize;
+            Vector2 oldMin     =  (Vector2)obj.transform.position - spriteSize;
         
 			if ((obj.position - (targetFur ? maxDistance : minDistance)).magnitude < shift) {
 				obj.position = targetFur ? maxDistance : minDistance;
@@ -37,8 +37,8 @@ public class MoveAction : IAction
 				obj.position += ((targetFur ? maxDistance : minDistance) - obj.position).normalized * shift;
 			}
 
-            Vector2 newMax = (Vector2)obj.transform.position + playerSize;
-            Vector2 newMin = (Vector2)obj.transform.position - playerSize;
+            Vector2 newMax = (Vector2)obj.transform.position + spriteSize;
+            Vector2 newMin = (Vector2)obj.transform.position - spriteSize;
         
             // The pathfinding map is refreshed over the box covering both the old and new
             // positions, each grown by the sprite size.

@@ -28,9 +28,9 @@ public class RotateAction : IAction
 	{
 		float shift = speed * Time.deltaTime;
 		if (angle != targetAngle) {
-            Vector2 playerSize  =  obj.GetComponent<SpriteRenderer>().bounds.size;
-            Vector2 oldMax      =  (Vector2)obj.transform.position + playerSize;
-            Vector2 oldMin      =  (Vector2)obj.transform.position - playerSize;
+            Vector2 spriteSize  =  obj.GetComponent<SpriteRenderer>().bounds.size;
+            Vector2 oldMax      =  (Vector2)obj.transform.position + spriteSize;
+            Vector2 oldMin      =  (Vector2)obj.transform.position - spriteSize;
             
             // When the remaining angle is less than one step, rotates by exactly the remainder so
             // it lands on the target.
@@ -43,8 +43,8 @@ public class RotateAction : IAction
 				angle += direction? shift: -shift;
 			}
 			
-            Vector2 newMax = ((Vector2)obj.transform.position) + playerSize;
-            Vector2 newMin = ((Vector2)obj.transform.position) - playerSize;
+            Vector2 newMax = ((Vector2)obj.transform.position) + spriteSize;
+            Vector2 newMin = ((Vector2)obj.transform.position) - spriteSize;
             
             
             // Refreshes the pathfinding map over the union of old and new bounds, grown by the

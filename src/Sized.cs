@@ -126,20 +126,20 @@ public class Sized : MonoBehaviour
         steps++;
     }
 
-    public void eat(Sized size)
+    public void eat(Sized eatable)
     {
 		
         // Absorbs the eaten creature's size and traits, then runs its OnEaten components before
         // removing it.
-        Size = Size + size.Size;
-        traits = traits + size.traits;
+        Size = Size + eatable.Size;
+        traits = traits + eatable.traits;
 			UpdateColor ();
 
 		if (StaticGameObject.Instance.settings.sound) {
 			eatSound.PlayOneShot (eatSound.clip);
 		}
 
-        foreach (Component action in size.events) 
+        foreach (Component action in eatable.events) 
         {
             if (action is OnEaten)
             {
@@ -147,9 +147,9 @@ public class Sized : MonoBehaviour
             }
         }
 		
-        GameObject.Find("Game").GetComponent<SpawnEnemies>().removeEnemy(size.gameObject);
+        GameObject.Find("Game").GetComponent<SpawnEnemies>().removeEnemy(eatable.gameObject);
 
-        Destroy(size.gameObject);
+        Destroy(eatable.gameObject);
     }
     
     void OnCollisionEnter2D(Collision2D coll)

@@ -47,19 +47,19 @@ public class SpawnEnemies : MonoBehaviour
 
         while (enemies.Count >= MAX_ENEMIES) {
             Debug.Log ("Removing extra enemy");
-            int meanIndex = 0;
-            float mean = 0;
+            int maxIndex = 0;
+            float max = 0;
             // Finds the enemy farthest from the player by squared distance.
             for (int i = 0; i < enemies.Count; i++) {
                 float x = enemies [i].transform.position.x - player.position.x;
                 float y = enemies [i].transform.position.y - player.position.y;
-                if (x * x + y * y > mean) {
-                    meanIndex = i;
-                    mean = x * x + y * y;
+                if (x * x + y * y > max) {
+                    maxIndex = i;
+                    max = x * x + y * y;
                 }
             }
-            GameObject j = enemies [meanIndex];
-            enemies.RemoveAt (meanIndex);
+            GameObject j = enemies [maxIndex];
+            enemies.RemoveAt (maxIndex);
             Destroy (j);
         }
 

@@ -44,10 +44,10 @@ public class Traits
         return GetAggression()/sum;
     }
 
-    public void AddAggression(float speed)
+    public void AddAggression(float aggression)
     {
-        traits[1] += speed;
-        sum += speed;
+        traits[1] += aggression;
+        sum += aggression;
     }
 
     public float GetNoDecay()
