@@ -158,10 +158,9 @@ public class EnemyAIVariant : MonoBehaviour {
 			
 		if (state == State.DEAD) {
 			if (spriteRenderer.color.r != 0) {
-				float r = spriteRenderer.color.r;
 				// Fades to black in 0.01 steps; from r = 1 that takes about 100 ticks before
 				// crackDie runs.
-				r = Math.Max(spriteRenderer.color.r - TO_NEXT_COLOR_CHANGE_STEP, 0);
+				float r = Math.Max(spriteRenderer.color.r - TO_NEXT_COLOR_CHANGE_STEP, 0);
 				spriteRenderer.color = new Color(r, r, r);
 			} else {
 				GetComponent<Sized>().crackDie();

@@ -40,7 +40,7 @@ public class Inventory : MonoBehaviour {
 		
 		// Sets the key's bit in the mask; the value is masked to 0..31 so the shift stays inside
 		// the 32-bit field, e.g. value 3 sets bit 8.
-		keys |= (uint)((uint)1 << ((int)key & 31)); //key offset 5 bit
+		keys |= (uint)1 << ((int)key & 31); //key offset 5 bit
 	}
 
 	/// <summary>
@@ -63,6 +63,6 @@ public class Inventory : MonoBehaviour {
 		} 
 		
 		// Clears only this key's bit and leaves other keys held.
-		keys &= (uint)(~((uint)1 << ((int)key & 31))); 
+		keys &= ~((uint)1 << ((int)key & 31)); 
 	}
 }

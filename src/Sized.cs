@@ -221,7 +221,7 @@ public class Sized : MonoBehaviour
 
     public void crackDie()
     {
-        GameObject particles = (GameObject) Instantiate(dieParticles, transform.position, Quaternion.identity);
+        Instantiate(dieParticles, transform.position, Quaternion.identity);
         game.GetComponent<SpawnEnemies>().removeEnemy(gameObject);
         Destroy(gameObject);
     }
